@@ -111,9 +111,11 @@ elif [ "$MODE" = test ]; then
     export SITE1_URL=http://127.0.0.1:8088 SITE1_DIR=$ROOT/src SITE2_URL=http://127.0.0.1:8089 SITE2_DIR=$RUN/site2
     dotnet build tests -nologo -v quiet
     dotnet test tests --no-build --filter "Category!=Restart"
-    # The second site again, from an empty menu cache, with DISPLAY_MAPPED_DP_BANK ON and still no allowed DP banks.
+    # The second site again, from an empty menu cache, with DISPLAY_MAPPED_DP_BANK and second-level auth ON and
+    # still no allowed DP banks.
     stop_site 9001
-    sed -i 's/"DISPLAY_MAPPED_DP_BANK" value="OFF"/"DISPLAY_MAPPED_DP_BANK" value="ON"/' "$RUN/site2/Web.config"
+    sed -i -e 's/"DISPLAY_MAPPED_DP_BANK" value="OFF"/"DISPLAY_MAPPED_DP_BANK" value="ON"/' \
+        -e 's/"CONST_SECONDLEVEL_AUTH_STATUS" value="OFF"/"CONST_SECONDLEVEL_AUTH_STATUS" value="ON"/' "$RUN/site2/Web.config"
     start_site "$RUN/site2" 9001
     wait_site 8089
     STOP_DATABASE="service mariadb stop" START_DATABASE="service mariadb start" \
