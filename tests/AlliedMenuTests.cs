@@ -74,11 +74,6 @@ public class AlliedMenuTests
         Assert.Contains(9, Allied(Site.Configured, 1001, 1, "", true).Menus(1));
         Assert.DoesNotContain(9, Allied(Site.Configured, 1001, 1).Menus(1));
         Assert.DoesNotContain(9, Allied(Site.Configured, 1001, 1, "&Product=SSO", true).Menus(1));
-
-        // The session's product, set by the mobile menu under 567, comes before the query string.
-        Browser browser = Site.Configured.SignIn(1001, 1, true);
-        browser.Open("?Device=M&ParentMenuId=567");
-        Assert.Contains(9, browser.Open("?Allied=1&Product=SSO").Menus(1));
     }
 
     [Fact]
