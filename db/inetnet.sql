@@ -88,7 +88,8 @@ INSERT INTO tblProduct VALUES
     (1, 'Terminal'), (2, 'Equity'), (3, 'Commodity'), (4, 'Terminal Link'), (5, 'Mutual Funds'), (6, 'Market Watch'),
     (10, 'DP');
 
--- Web menu (also the other-products menu): level 1, then level 2 by parent.
+-- Web menu (also the other-products menu): level 1, then level 2 by parent. Menu ids are kept clear of the panel
+-- ids DivLvl1_N and DivLvl2_N, numbered from 1, that share their naming container with the links DivLvlN_<menu id>.
 INSERT INTO tblMenu (nMenuId, nParentId, nLevel, nSequence, nProductId, cDevice, cAppMode, sDisplayName, sJScriptFunct, sAlliedJScriptFunct) VALUES
     (2, 0, 1, 1, 0, 'W', 'B', 'Market', 'javascript:return ShowSubMenu(''2'');', ''),
     (83, 0, 1, 2, 0, 'W', 'B', 'Quick Info Page', '', ''),
@@ -97,7 +98,7 @@ INSERT INTO tblMenu (nMenuId, nParentId, nLevel, nSequence, nProductId, cDevice,
     (801, 0, 1, 5, 4, 'W', 'B', 'Equity Terminal', 'javascript:return ShowSubMenu(''801'');', ''),
     (802, 0, 1, 6, 4, 'W', 'B', 'Commodity Terminal', 'javascript:return ShowSubMenu(''802'');', ''),
     (9, 0, 1, 7, 10, 'W', 'B', 'DP Transfer', 'javascript:return ShowSubMenu(''9'');', ''),
-    (1, 0, 1, 8, 1, 'W', 'B', 'Terminal', 'javascript:return ShowSubMenu(''1'');', ''),
+    (11, 0, 1, 8, 1, 'W', 'B', 'Terminal', 'javascript:return ShowSubMenu(''11'');', ''),
     (72, 0, 1, 9, 0, 'W', 'B', 'Web Tools', 'javascript:return ShowSubMenu(''72'');', ''),
     (16, 0, 1, 10, 0, 'W', 'B', 'Terminal Tools', 'javascript:return ShowSubMenu(''16'');', ''),
     (5, 0, 1, 11, 0, 'W', 'R', 'Dealer Desk', 'javascript:return ShowSubMenu(''5'');', ''),
@@ -147,8 +148,8 @@ INSERT INTO tblMenu (nMenuId, nParentId, nLevel, nSequence, nProductId, cDevice,
     (811, 801, 2, 1, 4, 'W', 'B', 'Terminal Equity Order', '', ''),
     (812, 802, 2, 1, 4, 'W', 'B', 'Terminal Commodity Order', '', ''),
     (90, 9, 2, 1, 10, 'W', 'B', 'Transfer to Bank', '', ''),
-    (13, 1, 2, 1, 0, 'W', 'B', 'Terminal Settings', '', ''),
-    (14, 1, 2, 2, 1, 'W', 'B', 'Terminal Download', '', ''),
+    (113, 1, 2, 1, 0, 'W', 'B', 'Terminal Settings', '', ''),
+    (114, 11, 2, 1, 1, 'W', 'B', 'Terminal Download', '', ''),
     (721, 72, 2, 1, 0, 'W', 'B', 'Web Downloads', '', ''),
     (161, 16, 2, 1, 0, 'W', 'B', 'Terminal Guide', '', ''),
     (51, 5, 2, 1, 0, 'W', 'R', 'Dealer Orders', '', ''),

@@ -1175,7 +1175,6 @@ public partial class MenuUC : FT.BaseUC
 
         try
         {
-            Qpanel.ID = "divQuote";
             Qpanel.CssClass = "quoteC flRt";
 
             TextBox txtQuote;

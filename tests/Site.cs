@@ -51,6 +51,14 @@ public sealed class Browser
 
     public HttpResponseMessage Send(string pathAndQuery) => client.GetAsync(pathAndQuery).Result;
 
+    /// <summary>Posts a form to the start page.</summary>
+    public Page Post(Dictionary<string, string> form)
+    {
+        HttpResponseMessage response = client.PostAsync("Default.aspx", new FormUrlEncodedContent(form)).Result;
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return new Page(response.Content.ReadAsStringAsync().Result);
+    }
+
     /// <summary>The start page with the query given.</summary>
     public Page Open(string query = "")
     {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -28,6 +29,19 @@ public class WebMenuTests
     }
 
     [Fact]
+    public void TheBuiltQuoteBoxPostsBackToTheMenu()
+    {
+        Browser browser = Site.Configured.SignIn(1001, 1);
+        Dictionary<string, string> form = Regex.Matches(browser.Open().Html, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+            .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+        form["MenuUC1$txtQuotes"] = "ABC";
+
+        Page posted = browser.Post(form);
+
+        Assert.Contains(2, posted.Menus(1));
+    }
+
+    [Fact]
     public void MenuType0ShowsThePanelsWithoutCloseLinksAndTheMarkupQuoteBox()
     {
         Page page = Web(Site.Flipped, 1002, 1);
@@ -45,15 +59,15 @@ public class WebMenuTests
     public void OdinUsersSeeTheTerminalRowsAndNotMenu72AndTheOtherUsersTheReverse()
     {
         Page odin = Web(Site.Configured, 1001, 1, true);
-        Assert.Superset(new[] { 1, 16, 801, 802 }.ToHashSet(), odin.Menus(1));
-        Assert.Superset(new[] { 13, 14, 36, 37 }.ToHashSet(), odin.Menus(2));
+        Assert.Superset(new[] { 11, 16, 801, 802 }.ToHashSet(), odin.Menus(1));
+        Assert.Superset(new[] { 113, 114, 36, 37 }.ToHashSet(), odin.Menus(2));
         // 801 and 802 are in the menu table, so 201 and 101 give way to them.
         Assert.Empty(odin.Menus(1).Intersect(new[] { 72, 101, 201 }));
 
         Page other = Web(Site.Configured, 1003, 2);
         Assert.Contains(72, other.Menus(1));
-        Assert.Empty(other.Menus(1).Intersect(new[] { 1, 16 }));
-        Assert.Empty(other.Menus(2).Intersect(new[] { 13, 14, 36, 37 }));
+        Assert.Empty(other.Menus(1).Intersect(new[] { 11, 16 }));
+        Assert.Empty(other.Menus(2).Intersect(new[] { 113, 114, 36, 37 }));
     }
 
     [Fact]
