@@ -180,7 +180,7 @@ INSERT INTO tblMenu (nMenuId, nParentId, nLevel, nSequence, nProductId, cDevice,
     (605, 604, 2, 1, 6, 'T', 'B', 'Watch List', '', ''),
     (609, 608, 2, 1, 0, 'T', 'B', 'Help', '', '');
 
--- Users: each user rule is reached from both sides.
+-- Users: each user rule is reached from both sides. 1006's OM database is down (nothing listens on port 1).
 INSERT INTO tblUser VALUES
     (1001, 1, 'ODIN01', 'GRP1', 1, 1, '3', 'NV1', '10.1', 8, 1,
         'Server=127.0.0.1;Port=3306;Database=odin_om;User ID=inetnet;Password=inetnet', '127.0.0.1', 'S1001'),
@@ -191,7 +191,9 @@ INSERT INTO tblUser VALUES
     (1004, 2, 'ODIN02', 'GRP2', 1, 2, '3', '', '9.5', 0, 1,
         'Server=127.0.0.1;Port=3306;Database=odin_om;User ID=inetnet;Password=inetnet', '127.0.0.1', 'S1004'),
     (1005, 2, 'ODIN03', 'GRP2', 1, 1, '2', 'NV3', '10.0', 0, 0,
-        'Server=127.0.0.1;Port=3306;Database=odin_om;User ID=inetnet;Password=inetnet', '127.0.0.1', 'S1005');
+        'Server=127.0.0.1;Port=3306;Database=odin_om;User ID=inetnet;Password=inetnet', '127.0.0.1', 'S1005'),
+    (1006, 2, 'ODIN04', 'GRP2', 1, 2, '3', '', '9.5', 0, 1,
+        'Server=127.0.0.1;Port=1;Database=odin_om;User ID=inetnet;Password=inetnet', '127.0.0.1', 'S1006');
 
 INSERT INTO tblUserProduct VALUES
     (1001, 1, 1), (1001, 1, 2), (1001, 1, 3), (1002, 1, 2), (1003, 2, 1), (1004, 2, 2), (1004, 2, 3), (1005, 2, 2), (1005, 2, 3);

@@ -1681,6 +1681,7 @@ public partial class MenuUC : FT.BaseUC
         catch (Exception ex)
         {
             ErrorLog.WriteLog("MenuUC.ascx", "GetODINDPDetails", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
+            throw;
         }
         return dtODINDetail;
     }
@@ -1716,6 +1717,7 @@ public partial class MenuUC : FT.BaseUC
         catch (Exception ex)
         {
             ErrorLog.WriteLog("MenuUC.ascx", "FillActiveDPDetails", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
+            throw;
         }
 
         return dtDPDetails;
@@ -1739,6 +1741,7 @@ public partial class MenuUC : FT.BaseUC
         catch (Exception ex)
         {
             ErrorLog.WriteLog("MenuUC.ascx", "GetMappedDPBankNames", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
+            throw;
         }
         return dtMappedDpBankDetails;
     }

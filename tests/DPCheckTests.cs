@@ -17,6 +17,8 @@ public class DPCheckTests
             Assert.True(SeesMenu9(Site.Configured, 1001, 1, allied));
             Assert.False(SeesMenu9(Site.Configured, 1004, 2, allied));
             Assert.False(SeesMenu9(Site.Configured, 1005, 2, allied));
+            // A check that fails (1006's OM database is down) shows them.
+            Assert.True(SeesMenu9(Site.Configured, 1006, 2, allied));
         }
         // The web menu checks ODIN users alone.
         Assert.True(SeesMenu9(Site.Configured, 1003, 2, false));
