@@ -308,7 +308,7 @@ public partial class MenuUC : FT.BaseUC
                                 strfilter += " and nMenuId not in (72)";
                             }
 
-                            DataTable dtTo = new DataTable();
+                            DataTable dtPTNType = new DataTable();
                             // Menu 539 stays visible only when second-level auth is ON and the
                             // user's vendor is "3". In that case it is hidden only if the vendor
                             // list check passes and the first PTN row has a type other than "1".
@@ -322,10 +322,10 @@ public partial class MenuUC : FT.BaseUC
                                     if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                                     {
                                         // To exclude in case of PTN - DailyStockist and NBFC 
-                                        dtTo = User.GetUserPTNType();
-                                        if (dtTo != null && dtTo.Rows.Count > 0)
+                                        dtPTNType = User.GetUserPTNType();
+                                        if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                                         {
-                                            if (dtTo.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
+                                            if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
                                             {
                                                 strfilter += " and nMenuId not in (539)";
                                             }
@@ -431,7 +431,7 @@ public partial class MenuUC : FT.BaseUC
                             Panel PanelSubMenu = null;
 
                             //loop to display cureent level menus
-                            for (int i1 = dtResult.Rows.Count, n = 1; n <= i1; n++)
+                            for (int rows = dtResult.Rows.Count, n = 1; n <= rows; n++)
                             {
                                 string strMenuId;
                                 string strParentid;
@@ -486,14 +486,14 @@ public partial class MenuUC : FT.BaseUC
                                             LinkCloseSubMenu.NavigateUrl = "#";
                                             LinkCloseSubMenu.Attributes.Add("class", "submenuText");
 
-                                            string strJScript9;
+                                            string strJScriptClose;
                                             // Counter has already been incremented past the
                                             // previous panel, so Counter - 1 names it. For
                                             // example, after panels DivLvl2_1 and DivLvl2_2 are
                                             // created, Counter is 3 and the link hides
                                             // 'DivLvl2_2'.
-                                            strJScript9 = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
-                                            LinkCloseSubMenu.Attributes.Add("onclick", strJScript9);
+                                            strJScriptClose = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
+                                            LinkCloseSubMenu.Attributes.Add("onclick", strJScriptClose);
 
                                             PanelSubMenu.Controls.Add(LinkCloseSubMenu);
 
@@ -539,20 +539,20 @@ public partial class MenuUC : FT.BaseUC
                                     }
 
                                     //to create hyperlink
-                                    FTWebControl.FTWebHyperLink LinkManageAccounts = new FTWebControl.FTWebHyperLink();
-                                    LinkManageAccounts.Style.Add("cursor", "pointer");
+                                    FTWebControl.FTWebHyperLink LinkMenu = new FTWebControl.FTWebHyperLink();
+                                    LinkMenu.Style.Add("cursor", "pointer");
                                     // These custom attributes are read on the client to tell which
                                     // menu, level, product and mode the link belongs to.
-                                    LinkManageAccounts.Attributes.Add("MenuId", strMenuId);
-                                    LinkManageAccounts.Attributes.Add("ParentId", strParentid);
-                                    LinkManageAccounts.Attributes.Add("Level", intLevel.ToString());
-                                    LinkManageAccounts.Attributes.Add("ProductId", strProductId);
-                                    LinkManageAccounts.Attributes.Add("Mode", strMode);
+                                    LinkMenu.Attributes.Add("MenuId", strMenuId);
+                                    LinkMenu.Attributes.Add("ParentId", strParentid);
+                                    LinkMenu.Attributes.Add("Level", intLevel.ToString());
+                                    LinkMenu.Attributes.Add("ProductId", strProductId);
+                                    LinkMenu.Attributes.Add("Mode", strMode);
 
                                     // This id includes the menu id, so it is unique per menu. The
                                     // combined client id is what DefSubMenuId values such as
                                     // "MenuUC1_DivLvl2_539" refer to.
-                                    LinkManageAccounts.ID = "DivLvl" + intLevel.ToString() + "_" + strMenuId;
+                                    LinkMenu.ID = "DivLvl" + intLevel.ToString() + "_" + strMenuId;
 
                                     if (intLevel == 1)
                                     {
@@ -564,18 +564,18 @@ public partial class MenuUC : FT.BaseUC
                                             FTWebControl.FTWebLabel LabelTitle;
                                             LabelTitle = new FTWebControl.FTWebLabel();
                                             LabelTitle.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                            LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                            LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
 
                                             // Menu 83 takes its label text from configuration
                                             // rather than from sDisplayName.
                                             if (strMenuId == "83")
                                             { LabelTitle.Text = ConfigManager.QUICKINFO_MENU; }
 
-                                            LinkManageAccounts.NavigateUrl = "#";
-                                            LinkManageAccounts.Attributes.Add("class", "navBg navTxt");
+                                            LinkMenu.NavigateUrl = "#";
+                                            LinkMenu.Attributes.Add("class", "navBg navTxt");
 
                                             SubPanelDivIndex.Controls.Add(LabelTitle);
-                                            LinkManageAccounts.Controls.Add(SubPanelDivIndex);
+                                            LinkMenu.Controls.Add(SubPanelDivIndex);
                                         }
                                         else
                                         {
@@ -583,15 +583,15 @@ public partial class MenuUC : FT.BaseUC
                                             FTWebControl.FTWebLabel LabelTitle;
                                             LabelTitle = new FTWebControl.FTWebLabel();
                                             LabelTitle.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                            LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                            LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
 
                                             if (strMenuId == "83")
                                             { LabelTitle.Text = ConfigManager.QUICKINFO_MENU; }
 
-                                            LinkManageAccounts.NavigateUrl = "#";
-                                            LinkManageAccounts.Attributes.Add("class", "navTxtC");
+                                            LinkMenu.NavigateUrl = "#";
+                                            LinkMenu.Attributes.Add("class", "navTxtC");
                                             
-                                            SubPanelDivIndex.Controls.Add(LinkManageAccounts);
+                                            SubPanelDivIndex.Controls.Add(LinkMenu);
 
                                             string strJScriptIndex;
                                             strJScriptIndex = dtResult.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
@@ -602,7 +602,7 @@ public partial class MenuUC : FT.BaseUC
                                                 strJScriptIndex = "javascript:return false";
                                             }
 
-                                            LinkManageAccounts.Attributes.Add("onclick", strJScriptIndex);
+                                            LinkMenu.Attributes.Add("onclick", strJScriptIndex);
 
                                             PanelSubMenu.Controls.Add(SubPanelDivIndex);
                                         }
@@ -611,9 +611,9 @@ public partial class MenuUC : FT.BaseUC
                                     {
                                         //displaying sub menus
                                         SubPanelDivIndex.CssClass = "submenuText";
-                                        LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                        LinkManageAccounts.NavigateUrl = "#";
-                                        LinkManageAccounts.Attributes.Add("class", "submenuText");
+                                        LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                        LinkMenu.NavigateUrl = "#";
+                                        LinkMenu.Attributes.Add("class", "submenuText");
                                         // In menu type 1, sub-menu links are added here. In menu
                                         // type 0 they are added in the block below, so every link
                                         // is added exactly once in either type.
@@ -625,8 +625,8 @@ public partial class MenuUC : FT.BaseUC
                                             {
                                                 strJScriptSubMenu = "javascript:return false";
                                             }
-                                            LinkManageAccounts.Attributes.Add("onclick", strJScriptSubMenu);
-                                            PanelSubMenu.Controls.Add(LinkManageAccounts);
+                                            LinkMenu.Attributes.Add("onclick", strJScriptSubMenu);
+                                            PanelSubMenu.Controls.Add(LinkMenu);
                                         }
                                     }
 
@@ -639,12 +639,12 @@ public partial class MenuUC : FT.BaseUC
                                         {
                                             strJScriptSubMenu = "javascript:return false";
                                         }
-                                        LinkManageAccounts.Attributes.Add("onclick", strJScriptSubMenu);
-                                        PanelSubMenu.Controls.Add(LinkManageAccounts);
+                                        LinkMenu.Attributes.Add("onclick", strJScriptSubMenu);
+                                        PanelSubMenu.Controls.Add(LinkMenu);
                                     }
                                     
                                     // display close link
-                                    if (strMenuType == "1" && intLevel != 1 && n == i1)
+                                    if (strMenuType == "1" && intLevel != 1 && n == rows)
                                     {
                                         FTWebControl.FTWebHyperLink LinkCloseSubMenuD = new FTWebControl.FTWebHyperLink();
                                         LinkCloseSubMenuD.Style.Add("cursor", "pointer");
@@ -654,9 +654,9 @@ public partial class MenuUC : FT.BaseUC
                                         LinkCloseSubMenuD.NavigateUrl = "#";
                                         LinkCloseSubMenuD.Attributes.Add("class", "submenuText");
 
-                                        string strJScript9;
-                                        strJScript9 = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
-                                        LinkCloseSubMenuD.Attributes.Add("onclick", strJScript9);
+                                        string strJScriptClose;
+                                        strJScriptClose = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
+                                        LinkCloseSubMenuD.Attributes.Add("onclick", strJScriptClose);
 
                                         PanelSubMenu.Controls.Add(LinkCloseSubMenuD);
                                     }
@@ -794,7 +794,7 @@ public partial class MenuUC : FT.BaseUC
                             {
                                 strfilter += " and nProductId <> 1 and nParentId <> 1 and nMenuId not in (72)";
                             }
-                            DataTable dtTo = new DataTable();
+                            DataTable dtPTNType = new DataTable();
                             if (ConfigManager.CONST_SECONDLEVEL_AUTH_STATUS == "ON")
                             {
                                 if (user.VendorId != "3")
@@ -804,10 +804,10 @@ public partial class MenuUC : FT.BaseUC
                                     if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                                     {
                                         // To exclude in case of PTN - DailyStockist and NBFC 
-                                        dtTo = User.GetUserPTNType();
-                                        if (dtTo != null && dtTo.Rows.Count > 0)
+                                        dtPTNType = User.GetUserPTNType();
+                                        if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                                         {
-                                            if (dtTo.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
+                                            if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
                                             {
                                                 strfilter += " and nMenuId not in (539)";
                                             }
@@ -917,7 +917,7 @@ public partial class MenuUC : FT.BaseUC
                             Panel PanelSubMenu = null;
 
                             //loop to display cureent level menus
-                            for (int i1 = dtResult.Rows.Count, n = 1; n <= i1; n++)
+                            for (int rows = dtResult.Rows.Count, n = 1; n <= rows; n++)
                             {
                                 string strMenuId;
                                 string strParentid;
@@ -981,9 +981,9 @@ public partial class MenuUC : FT.BaseUC
                                             LinkCloseSubMenu.NavigateUrl = "#";
                                             LinkCloseSubMenu.Attributes.Add("class", "submenuText");
 
-                                            string strJScript9;
-                                            strJScript9 = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
-                                            LinkCloseSubMenu.Attributes.Add("onclick", strJScript9);
+                                            string strJScriptClose;
+                                            strJScriptClose = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
+                                            LinkCloseSubMenu.Attributes.Add("onclick", strJScriptClose);
 
                                             PanelSubMenu.Controls.Add(LinkCloseSubMenu);
 
@@ -1018,15 +1018,15 @@ public partial class MenuUC : FT.BaseUC
                                     }
 
                                     //to create hyperlink
-                                    FTWebControl.FTWebHyperLink LinkManageAccounts = new FTWebControl.FTWebHyperLink();
-                                    LinkManageAccounts.Style.Add("cursor", "pointer");
-                                    LinkManageAccounts.Attributes.Add("MenuId", strMenuId);
-                                    LinkManageAccounts.Attributes.Add("ParentId", strParentid);
-                                    LinkManageAccounts.Attributes.Add("Level", intLevel.ToString());
-                                    LinkManageAccounts.Attributes.Add("ProductId", strProductId);
-                                    LinkManageAccounts.Attributes.Add("Mode", strMode);
+                                    FTWebControl.FTWebHyperLink LinkMenu = new FTWebControl.FTWebHyperLink();
+                                    LinkMenu.Style.Add("cursor", "pointer");
+                                    LinkMenu.Attributes.Add("MenuId", strMenuId);
+                                    LinkMenu.Attributes.Add("ParentId", strParentid);
+                                    LinkMenu.Attributes.Add("Level", intLevel.ToString());
+                                    LinkMenu.Attributes.Add("ProductId", strProductId);
+                                    LinkMenu.Attributes.Add("Mode", strMode);
 
-                                    LinkManageAccounts.ID = "DivLvl" + intLevel.ToString() + "_" + strMenuId;
+                                    LinkMenu.ID = "DivLvl" + intLevel.ToString() + "_" + strMenuId;
 
                                     if (intLevel == 1)
                                     {
@@ -1037,13 +1037,13 @@ public partial class MenuUC : FT.BaseUC
                                             FTWebControl.FTWebLabel LabelTitle;
                                             LabelTitle = new FTWebControl.FTWebLabel();
                                             LabelTitle.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                            LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                            LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
 
-                                            LinkManageAccounts.NavigateUrl = "#";
-                                            LinkManageAccounts.Attributes.Add("class", "navBg navTxt");
+                                            LinkMenu.NavigateUrl = "#";
+                                            LinkMenu.Attributes.Add("class", "navBg navTxt");
 
                                             SubPanelDivIndex.Controls.Add(LabelTitle);
-                                            LinkManageAccounts.Controls.Add(SubPanelDivIndex);
+                                            LinkMenu.Controls.Add(SubPanelDivIndex);
                                         }
                                         else
                                         {
@@ -1051,12 +1051,12 @@ public partial class MenuUC : FT.BaseUC
                                             FTWebControl.FTWebLabel LabelTitle;
                                             LabelTitle = new FTWebControl.FTWebLabel();
                                             LabelTitle.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                            LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                            LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
 
-                                            LinkManageAccounts.NavigateUrl = "#";
-                                            LinkManageAccounts.Attributes.Add("class", "navTxtC");
+                                            LinkMenu.NavigateUrl = "#";
+                                            LinkMenu.Attributes.Add("class", "navTxtC");
 
-                                            SubPanelDivIndex.Controls.Add(LinkManageAccounts);
+                                            SubPanelDivIndex.Controls.Add(LinkMenu);
 
                                             string strJScriptIndex;
                                             strJScriptIndex = dtResult.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
@@ -1065,7 +1065,7 @@ public partial class MenuUC : FT.BaseUC
                                                 strJScriptIndex = "javascript:return false";
                                             }
 
-                                            LinkManageAccounts.Attributes.Add("onclick", strJScriptIndex);
+                                            LinkMenu.Attributes.Add("onclick", strJScriptIndex);
 
                                             PanelSubMenu.Controls.Add(SubPanelDivIndex);
                                         }
@@ -1074,9 +1074,9 @@ public partial class MenuUC : FT.BaseUC
                                     {
                                         //displaying sub menus
                                         SubPanelDivIndex.CssClass = "submenuText";
-                                        LinkManageAccounts.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                                        LinkManageAccounts.NavigateUrl = "#";
-                                        LinkManageAccounts.Attributes.Add("class", "submenuText");
+                                        LinkMenu.Text = dtResult.Rows[n - 1]["sDisplayName"].ToString().Trim();
+                                        LinkMenu.NavigateUrl = "#";
+                                        LinkMenu.Attributes.Add("class", "submenuText");
                                         if (strMenuType == "1")
                                         {
                                             string strJScriptSubMenu;
@@ -1087,8 +1087,8 @@ public partial class MenuUC : FT.BaseUC
                                             {
                                                 strJScriptSubMenu = "javascript:return false";
                                             }
-                                            LinkManageAccounts.Attributes.Add("onclick", strJScriptSubMenu);
-                                            PanelSubMenu.Controls.Add(LinkManageAccounts);
+                                            LinkMenu.Attributes.Add("onclick", strJScriptSubMenu);
+                                            PanelSubMenu.Controls.Add(LinkMenu);
                                         }
                                     }
 
@@ -1121,12 +1121,12 @@ public partial class MenuUC : FT.BaseUC
                                         {
                                             strJScriptSubMenu = "javascript:return false";
                                         }
-                                        LinkManageAccounts.Attributes.Add("onclick", strJScriptSubMenu);
-                                        PanelSubMenu.Controls.Add(LinkManageAccounts);
+                                        LinkMenu.Attributes.Add("onclick", strJScriptSubMenu);
+                                        PanelSubMenu.Controls.Add(LinkMenu);
                                     }
 
                                     // display close link
-                                    if (strMenuType == "1" && intLevel > 1 && n == i1)
+                                    if (strMenuType == "1" && intLevel > 1 && n == rows)
                                     {
                                         FTWebControl.FTWebHyperLink LinkCloseSubMenuD = new FTWebControl.FTWebHyperLink();
                                         LinkCloseSubMenuD.Style.Add("cursor", "pointer");
@@ -1136,9 +1136,9 @@ public partial class MenuUC : FT.BaseUC
                                         LinkCloseSubMenuD.NavigateUrl = "#";
                                         LinkCloseSubMenuD.Attributes.Add("class", "submenuText");
 
-                                        string strJScript9;
-                                        strJScript9 = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
-                                        LinkCloseSubMenuD.Attributes.Add("onclick", strJScript9);
+                                        string strJScriptClose;
+                                        strJScriptClose = "javascript:return HideSubMenu('DivLvl" + intLevel.ToString() + "_" + (Counter - 1).ToString() + "', true);";
+                                        LinkCloseSubMenuD.Attributes.Add("onclick", strJScriptClose);
 
                                         PanelSubMenu.Controls.Add(LinkCloseSubMenuD);
                                     }
@@ -1211,7 +1211,7 @@ public partial class MenuUC : FT.BaseUC
         try
         {
             DataSet dsMenu = NetNetMenu.GetMenuFromCache();
-            string strDevice = string.Empty;
+            string strParentFilter = string.Empty;
             string strfilter = string.Empty;
             string strMenuTitle = string.Empty;
 
@@ -1221,7 +1221,7 @@ public partial class MenuUC : FT.BaseUC
                 // get user allowed products                
                 DataTable dtTemp = GetUserAllowedProducts(dsMenu.Tables[0]);
 
-                DataTable dtSelPrd = null;
+                DataTable dtParentMenu = null;
                 dvMenu = dtTemp.DefaultView;
 
                 // -1 asks for the top-level mobile menu. Any other value lists that parent's
@@ -1234,17 +1234,17 @@ public partial class MenuUC : FT.BaseUC
                 else
                 {
                     strfilter = "nParentId =" + intParentMenuId + " and cDevice = 'M'";
-                    strDevice = "nMenuId =" + intParentMenuId + " and cDevice = 'M'";
+                    strParentFilter = "nMenuId =" + intParentMenuId + " and cDevice = 'M'";
 
-                    dvMenu.RowFilter = strDevice;
+                    dvMenu.RowFilter = strParentFilter;
 
-                    dtSelPrd = dvMenu.ToTable();
+                    dtParentMenu = dvMenu.ToTable();
                     // If the parent id matches no mobile row, Rows[0] throws. The catch logs the
                     // error and nothing is rendered.
-                    strMenuTitle = dtSelPrd.Rows[0]["sDisplayName"].ToString();
+                    strMenuTitle = dtParentMenu.Rows[0]["sDisplayName"].ToString();
                 }
 
-                DataTable dstVendorProducts = new DataTable();
+                DataTable dtPTNType = new DataTable();
                 if (ConfigManager.CONST_SECONDLEVEL_AUTH_STATUS == "ON")
                 {
                     if (SessionManager.GetLoggedinUser.VendorId != "3")
@@ -1254,10 +1254,10 @@ public partial class MenuUC : FT.BaseUC
                         if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                         {
                             // To exclude in case of PTN - DailyStockist and NBFC 
-                            dstVendorProducts = User.GetUserPTNType();
-                            if (dstVendorProducts != null && dstVendorProducts.Rows.Count > 0)
+                            dtPTNType = User.GetUserPTNType();
+                            if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                             {
-                                if (dstVendorProducts.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
+                                if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
                                 {
                                     strfilter += " and nMenuId not in (541)";
                                 }
@@ -1313,7 +1313,7 @@ public partial class MenuUC : FT.BaseUC
                 {
                     string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
                     string strTitle = dstTemp.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                    string strmenuid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
+                    string strParentid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
                     string strindent = dstTemp.Rows[n - 1]["sIndentFlag"].ToString().Trim();
 
                     PanelSubMenu = new Panel();
@@ -1336,7 +1336,7 @@ public partial class MenuUC : FT.BaseUC
 
                     // Session values are set once for each row whose parent is 567, before those
                     // links are rendered.
-                    if (strmenuid == "567")
+                    if (strParentid == "567")
                     { SetSessionParams(); }
 
                     PanelSubMenu.Controls.Add(LinkManage);
@@ -1367,7 +1367,7 @@ public partial class MenuUC : FT.BaseUC
                 // get user allowed products
                 DataTable dtTemp = GetUserAllowedProducts(dsMenu.Tables[0]);
 
-                DataTable dtSelPrd = null;
+                DataTable dtSubMenu = null;
                 dvMenu = dtTemp.DefaultView;
 
                 if (intParentMenuId == -1)
@@ -1410,7 +1410,7 @@ public partial class MenuUC : FT.BaseUC
                         string strMenuId = dstTemp.Rows[n - 1]["nMenuId"].ToString().Trim();
                         string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
                         string strTitle = dstTemp.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                        string strmenuid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
+                        string strParentid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
                         string strindent = dstTemp.Rows[n - 1]["sIndentFlag"].ToString().Trim();
                         string strProductId = dstTemp.Rows[n - 1]["nProductId"].ToString().Trim();
                         string strMode = dstTemp.Rows[n - 1]["cAppMode"].ToString().Trim();
@@ -1442,7 +1442,7 @@ public partial class MenuUC : FT.BaseUC
                             LinkManage.Attributes.Add("onclick", "javascript:return false;");
                             LinkManage.Attributes.Add("class", "");
                             LinkManage.Attributes.Add("MenuId", strMenuId);
-                            LinkManage.Attributes.Add("ParentId", strmenuid);
+                            LinkManage.Attributes.Add("ParentId", strParentid);
                             LinkManage.Attributes.Add("Level", strLevel);
                             LinkManage.Attributes.Add("ProductId", strProductId);
                             LinkManage.Attributes.Add("Mode", strMode);
@@ -1459,9 +1459,9 @@ public partial class MenuUC : FT.BaseUC
                         dvMenu.RowFilter = strfilter;
                         dvMenu.Sort = "nParentId, nSequence asc";
 
-                        dtSelPrd = dvMenu.ToTable();
+                        dtSubMenu = dvMenu.ToTable();
 
-                        int rows1 = dtSelPrd.Rows.Count;
+                        int rows1 = dtSubMenu.Rows.Count;
 
                         if (rows1 > 0)
                         {
@@ -1475,20 +1475,20 @@ public partial class MenuUC : FT.BaseUC
                                 // bFromAllied chooses the allied script column for tab sub-items.
                                 if (bFromAllied == false)
                                 {
-                                    strJScript = dtSelPrd.Rows[i_s - 1]["sJScriptFunct"].ToString().Trim();
+                                    strJScript = dtSubMenu.Rows[i_s - 1]["sJScriptFunct"].ToString().Trim();
                                 }
                                 else
                                 {
-                                    strJScript = dtSelPrd.Rows[i_s - 1]["sAlliedJScriptFunct"].ToString().Trim();
+                                    strJScript = dtSubMenu.Rows[i_s - 1]["sAlliedJScriptFunct"].ToString().Trim();
                                 }
 
-                                string strMenuId_s = dtSelPrd.Rows[i_s - 1]["nMenuId"].ToString().Trim();
-                                strTitle = dtSelPrd.Rows[i_s - 1]["sDisplayName"].ToString().Trim();
-                                strmenuid = dtSelPrd.Rows[i_s - 1]["nParentId"].ToString().Trim();
-                                strindent = dtSelPrd.Rows[i_s - 1]["sIndentFlag"].ToString().Trim();
-                                strProductId = dtSelPrd.Rows[i_s - 1]["nProductId"].ToString().Trim();
-                                strMode = dtSelPrd.Rows[i_s - 1]["cAppMode"].ToString().Trim();
-                                strLevel = dtSelPrd.Rows[i_s - 1]["nLevel"].ToString().Trim();
+                                string strMenuId_s = dtSubMenu.Rows[i_s - 1]["nMenuId"].ToString().Trim();
+                                strTitle = dtSubMenu.Rows[i_s - 1]["sDisplayName"].ToString().Trim();
+                                strParentid = dtSubMenu.Rows[i_s - 1]["nParentId"].ToString().Trim();
+                                strindent = dtSubMenu.Rows[i_s - 1]["sIndentFlag"].ToString().Trim();
+                                strProductId = dtSubMenu.Rows[i_s - 1]["nProductId"].ToString().Trim();
+                                strMode = dtSubMenu.Rows[i_s - 1]["cAppMode"].ToString().Trim();
+                                strLevel = dtSubMenu.Rows[i_s - 1]["nLevel"].ToString().Trim();
 
                                 PanelSubMenu_s = new HtmlGenericControl("li");
                                 PanelSubMenu_s.Attributes.Add("class", "sub-menu");
@@ -1503,7 +1503,7 @@ public partial class MenuUC : FT.BaseUC
                                 // MenuId holds the parent tab's id, while the element id holds the
                                 // sub-item's own id.
                                 LinkManage_s.Attributes.Add("MenuId", strMenuId);
-                                LinkManage_s.Attributes.Add("ParentId", strmenuid);
+                                LinkManage_s.Attributes.Add("ParentId", strParentid);
                                 LinkManage_s.Attributes.Add("Level", strLevel);
                                 LinkManage_s.Attributes.Add("ProductId", strProductId);
                                 LinkManage_s.Attributes.Add("Mode", strMode);
@@ -1546,7 +1546,7 @@ public partial class MenuUC : FT.BaseUC
                         string strMenuId = dstTemp.Rows[n - 1]["nMenuId"].ToString().Trim();
                         string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
                         string strTitle = dstTemp.Rows[n - 1]["sDisplayName"].ToString().Trim();
-                        string strmenuid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
+                        string strParentid = dstTemp.Rows[n - 1]["nParentId"].ToString().Trim();
                         string strindent = dstTemp.Rows[n - 1]["sIndentFlag"].ToString().Trim();
 
                         PanelSubMenu = new Panel();
@@ -1755,15 +1755,15 @@ public partial class MenuUC : FT.BaseUC
         bool isdpTransferForBankSelectedFlow = true;
         try
         {
-            DataTable dtDPDetails = GetODINDPDetails();
-            DataTable dtODIN = dtDPDetails.Clone();
+            DataTable dtODINDPDetails = GetODINDPDetails();
+            DataTable dtODIN = dtODINDPDetails.Clone();
 
-            DataTable dtODINDetails = FillActiveDPDetails();
-            DataTable dtDPDummyDetails = dtODINDetails.Clone();
+            DataTable dtActiveDPDetails = FillActiveDPDetails();
+            DataTable dtMatchedBankDetails = dtActiveDPDetails.Clone();
 
             DataTable dtMappedDpBankDetails = GetMappedDPBankNames();
             string strBankId = string.Empty;
-            foreach (DataRow dr in dtDPDetails.Rows)
+            foreach (DataRow dr in dtODINDPDetails.Rows)
             { 
                 // DP ids are compared in upper case with spaces trimmed against the "DP Id"
                 // column. Unmapped DPs are dropped, and mapped ones get their bank id written back
@@ -1777,7 +1777,7 @@ public partial class MenuUC : FT.BaseUC
             }
 
             string strDPBankIds = string.Empty;
-            foreach (DataRow drBank in dtODINDetails.Rows)
+            foreach (DataRow drBank in dtActiveDPDetails.Rows)
             {
                 // An active bank is kept only if some mapped DP carries the same bank id,
                 // upper-cased and trimmed.
@@ -1785,11 +1785,11 @@ public partial class MenuUC : FT.BaseUC
                 if (strDPBankIds != null)
                 {
                     // get the dp details of which DPBankId corresponds to the DPId from DP table
-                    dtDPDummyDetails.ImportRow(drBank);
+                    dtMatchedBankDetails.ImportRow(drBank);
                 }
             }
             // to check if dp details exist or note
-            if (dtODIN.Rows.Count == 0 || dtDPDummyDetails.Rows.Count == 0)
+            if (dtODIN.Rows.Count == 0 || dtMatchedBankDetails.Rows.Count == 0)
             {
                 isdpTransferForBankSelectedFlow = false;
             }
