@@ -216,13 +216,10 @@ public partial class MenuUC : FT.BaseUC
                             {
                                 dataViewVendorProds.RowFilter = "nMenuId <> 0";
                             }
-                            dstVendorProducts = null;
                             // Materialising the filtered rows into a new table gives the 802 check
                             // below a fresh DefaultView. Without it, the 802 check would overwrite
                             // the 801 filter on the original table's view.
                             dstVendorProducts = dataViewVendorProds.ToTable();
-
-                            dataViewVendorProds = null;
                             // This view and dataViewNCPODIN are again the same DefaultView object,
                             // so the same last-filter-wins rule applies.
                             dataViewVendorProds = dstVendorProducts.DefaultView;
@@ -240,7 +237,6 @@ public partial class MenuUC : FT.BaseUC
                             {
                                 dataViewVendorProds.RowFilter = "nMenuId <> 0";
                             }
-                            dstVendorProducts = null;
                             dstVendorProducts = dataViewVendorProds.ToTable();
                             // To Check Full DP Integration Flow
                             bool isFullDPIntegrationStatus;
@@ -257,7 +253,6 @@ public partial class MenuUC : FT.BaseUC
                                     // With mapped DP banks switched on and the status true, menu 9
                                     // is removed for ODIN users.
                                     dataViewDTrans.RowFilter = "nMenuId <> 9";
-                                    dstVendorProducts = null;
                                     dstVendorProducts = dataViewDTrans.ToTable();
                                 }
                             }
@@ -308,7 +303,6 @@ public partial class MenuUC : FT.BaseUC
                                 strfilter += " and nMenuId not in (72)";
                             }
 
-                            DataTable dtPTNType = new DataTable();
                             // Menu 539 stays visible only when second-level auth is ON and the
                             // user's vendor is "3". In that case it is hidden only if the vendor
                             // list check passes and the first PTN row has a type other than "1".
@@ -322,7 +316,7 @@ public partial class MenuUC : FT.BaseUC
                                     if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                                     {
                                         // To exclude in case of PTN - DailyStockist and NBFC 
-                                        dtPTNType = User.GetUserPTNType();
+                                        DataTable dtPTNType = User.GetUserPTNType();
                                         if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                                         {
                                             if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
@@ -387,10 +381,9 @@ public partial class MenuUC : FT.BaseUC
                             // without this sort one parent's items would be split across several
                             // panels.
                             dvTemp.Sort = "nParentId, nSequence asc";
-                            DataTable dtResult = new DataTable();
                             // Clone copies only the schema. The sorted, filtered rows are then
                             // appended so that dtResult is indexed in display order.
-                            dtResult = dstTemp.Clone();
+                            DataTable dtResult = dstTemp.Clone();
                             IEnumerator i = dvTemp.GetEnumerator();
                             DataRowView dtrowTemp;
                             while (i.MoveNext())
@@ -794,7 +787,6 @@ public partial class MenuUC : FT.BaseUC
                             {
                                 strfilter += " and nProductId <> 1 and nParentId <> 1 and nMenuId not in (72)";
                             }
-                            DataTable dtPTNType = new DataTable();
                             if (ConfigManager.CONST_SECONDLEVEL_AUTH_STATUS == "ON")
                             {
                                 if (user.VendorId != "3")
@@ -804,7 +796,7 @@ public partial class MenuUC : FT.BaseUC
                                     if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                                     {
                                         // To exclude in case of PTN - DailyStockist and NBFC 
-                                        dtPTNType = User.GetUserPTNType();
+                                        DataTable dtPTNType = User.GetUserPTNType();
                                         if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                                         {
                                             if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
@@ -828,7 +820,7 @@ public partial class MenuUC : FT.BaseUC
                             }
                             else if (Request.QueryString["Product"] != null)
                             {
-                                strFromDiv = Convert.ToString(Request.QueryString["Product"]);
+                                strFromDiv = Request.QueryString["Product"];
                             }
 
                             // Product 10 is shown only to users who logged in through ODIN. Even
@@ -885,8 +877,7 @@ public partial class MenuUC : FT.BaseUC
                             DataView dvTemp = dstTemp.DefaultView;
                             dvTemp.RowFilter = strfilter;
                             dvTemp.Sort = "nParentId, nSequence asc";
-                            DataTable dtResult = new DataTable();
-                            dtResult = dstTemp.Clone();
+                            DataTable dtResult = dstTemp.Clone();
                             IEnumerator i = dvTemp.GetEnumerator();
                             DataRowView dtrowTemp;
                             while (i.MoveNext())
@@ -1244,7 +1235,6 @@ public partial class MenuUC : FT.BaseUC
                     strMenuTitle = dtParentMenu.Rows[0]["sDisplayName"].ToString();
                 }
 
-                DataTable dtPTNType = new DataTable();
                 if (ConfigManager.CONST_SECONDLEVEL_AUTH_STATUS == "ON")
                 {
                     if (SessionManager.GetLoggedinUser.VendorId != "3")
@@ -1254,7 +1244,7 @@ public partial class MenuUC : FT.BaseUC
                         if (SessionManager.GetLoggedinUser.VendorId == "3" && ConfigManager.SEONDLEVELAUTH_VENDOR_LIST.Contains("9"))
                         {
                             // To exclude in case of PTN - DailyStockist and NBFC 
-                            dtPTNType = User.GetUserPTNType();
+                            DataTable dtPTNType = User.GetUserPTNType();
                             if (dtPTNType != null && dtPTNType.Rows.Count > 0)
                             {
                                 if (dtPTNType.Rows[0]["nPTNTypeId"].ToString() != "1") // Vendor 1(Business Partner) PTN Type 1(DailyStockist)
@@ -1277,10 +1267,9 @@ public partial class MenuUC : FT.BaseUC
                 dvMenu = dtTemp.DefaultView;
                 dvMenu.RowFilter = strfilter;
                 dvMenu.Sort = "nParentId, nSequence asc";
-                DataTable dstTemp = new DataTable();
                 // The schema comes from the full menu table, which matches dtTemp because dtTemp
                 // is a clone of it.
-                dstTemp = dsMenu.Tables[0].Clone();
+                DataTable dstTemp = dsMenu.Tables[0].Clone();
 
                 IEnumerator i = dvMenu.GetEnumerator();
                 DataRowView dtrowTemp;
@@ -1309,7 +1298,7 @@ public partial class MenuUC : FT.BaseUC
 
                 }
                 
-                for (int i1 = rows, n = 1; n <= i1; n++)  //for mobile
+                for (int n = 1; n <= rows; n++)  //for mobile
                 {
                     string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
                     string strTitle = dstTemp.Rows[n - 1]["sDisplayName"].ToString().Trim();
@@ -1357,7 +1346,6 @@ public partial class MenuUC : FT.BaseUC
         try
         {
             DataSet dsMenu = NetNetMenu.GetMenuFromCache();
-            string strDevice = string.Empty;
             string strfilter = string.Empty;
             string strMenuTitle = string.Empty;
 
@@ -1383,8 +1371,7 @@ public partial class MenuUC : FT.BaseUC
                 dvMenu.RowFilter = strfilter;
                 dvMenu.Sort = "nParentId, nSequence asc";
 
-                DataTable dstTemp = new DataTable();
-                dstTemp = dsMenu.Tables[0].Clone();
+                DataTable dstTemp = dsMenu.Tables[0].Clone();
 
                 IEnumerator i = dvMenu.GetEnumerator();
                 DataRowView dtrowTemp;
@@ -1405,7 +1392,7 @@ public partial class MenuUC : FT.BaseUC
 
                     HtmlGenericControl PanelSubMenu = null;
 
-                    for (int i1 = rows, n = 1; n <= i1; n++)  //for tab
+                    for (int n = 1; n <= rows; n++)  //for tab
                     {
                         string strMenuId = dstTemp.Rows[n - 1]["nMenuId"].ToString().Trim();
                         string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
@@ -1507,7 +1494,7 @@ public partial class MenuUC : FT.BaseUC
                                 LinkManage_s.Attributes.Add("Level", strLevel);
                                 LinkManage_s.Attributes.Add("ProductId", strProductId);
                                 LinkManage_s.Attributes.Add("Mode", strMode);
-                                LinkManage_s.ID = "DivLvl" + strLevel.ToString() + "_" + strMenuId_s;
+                                LinkManage_s.ID = "DivLvl" + strLevel + "_" + strMenuId_s;
                                 PanelSubMenu_s.Controls.Add(LinkManage_s);
 
 
@@ -1541,7 +1528,7 @@ public partial class MenuUC : FT.BaseUC
                         }
 
                     }
-                    for (int i1 = rows, n = 1; n <= i1; n++)  //for tab
+                    for (int n = 1; n <= rows; n++)  //for tab
                     {
                         string strMenuId = dstTemp.Rows[n - 1]["nMenuId"].ToString().Trim();
                         string strJScript = dstTemp.Rows[n - 1]["sJScriptFunct"].ToString().Trim();
@@ -1614,9 +1601,6 @@ public partial class MenuUC : FT.BaseUC
                 sbProducts.Append("0)");
                 sbProducts.Insert(0, "nProductId in (");
             }
-
-            if (ProductAllowedList == null)
-                ProductAllowedList = new DataTable();
 
             // The schema is cloned from the input, so callers can rely on matching columns. The
             // return value is null only if an exception occurs before this line.
